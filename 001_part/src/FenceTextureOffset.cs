@@ -4,6 +4,10 @@ using UnityEngine;
 [Serializable]
 public partial class FenceTextureOffset : MonoBehaviour
 {
+	public float offset;
+	public float speed;
+	public bool down;
+
 	public FenceTextureOffset()
 	{
 		offset = 0.25f;

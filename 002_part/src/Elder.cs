@@ -57,6 +57,7 @@ public class Elder : MonoBehaviour {
 				
 				currentText = answer1[0];
 				NPC.GetComponent<Animation>().Play();
+				StartCoroutine("TalkAnim");
 				lastClickedButton = 1;
 				// Entry 0 is shown now, so "More>" continues from entry 1.
 				currentCont = 1;
@@ -65,6 +66,7 @@ public class Elder : MonoBehaviour {
 			if(userSay2 != string.Empty && GUI.Button(new Rect(250, Screen.height - 60, 250, 30), userSay2)){
 				currentText = answer2[0];
 				NPC.GetComponent<Animation>().Play();
+				StartCoroutine("TalkAnim");
 				lastClickedButton = 2;
 				currentCont = 1;
 			}
@@ -76,6 +78,7 @@ public class Elder : MonoBehaviour {
 				
 				currentText = answer3[0];
 				NPC.GetComponent<Animation>().Play();
+				StartCoroutine("TalkAnim");
 				lastClickedButton = 3;
 				currentCont = 1;
 			}
@@ -83,6 +86,7 @@ public class Elder : MonoBehaviour {
 			if(userSay4 != string.Empty && GUI.Button(new Rect(250, Screen.height - 30, 250, 30), userSay4)){
 				currentText = answer4;
 				NPC.GetComponent<Animation>().Play();
+				StartCoroutine("TalkAnim");
 				StartCoroutine("Goodbye");
 				// 0 matches no answer, which hides every "More>" button.
 				lastClickedButton = 0;
@@ -98,12 +102,14 @@ public class Elder : MonoBehaviour {
 					currentText = answer1[currentCont];
 					currentCont ++;
 					NPC.GetComponent<Animation>().Play();
+					StartCoroutine("TalkAnim");
 			}
 			
 			if(lastClickedButton == 2 && answer2.Length > 0 && currentCont < answer2.Length && answer2[currentCont] != string.Empty && GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 30, 80, 30), "More>")){
 				currentText = answer2[currentCont];
 				currentCont ++;
 				NPC.GetComponent<Animation>().Play();
+				StartCoroutine("TalkAnim");
 				
 				// Each click here starts a 3-second countdown to scene 16.
 				if(name == "Earth Elder's Hut"){
@@ -115,6 +121,7 @@ public class Elder : MonoBehaviour {
 				currentText = answer3[currentCont];
 				currentCont ++;
 				NPC.GetComponent<Animation>().Play();
+				StartCoroutine("TalkAnim");
 			}
 		}
 	}

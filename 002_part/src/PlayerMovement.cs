@@ -412,6 +412,9 @@ public class PlayerMovement : MonoBehaviour {
 			ChangeLightLevel(1);
 		}
 		
+		if(other.name == "Lava Surfing Sign")
+			lavasurfingMenu = true;
+		
 		// Exit triggers are named "To the <scene>". The rest of the name is the scene to load.
 		// Poison and storm damage are stopped so they do not hit the player during the transition.
 		if(other.name.Contains("To the")){
