@@ -106,11 +106,4 @@ public abstract class PlayerSetup : Setup
 		Engine.Step();
 		return go;
 	}
-
-	protected static void Tap(KeyCode key, int frames = 1)
-	{
-		Engine.Press(key);
-		Engine.Step(frames);
-		Engine.Release(key);
-	}
 }

@@ -22,4 +22,13 @@ public abstract class Setup
 		box.size = new Vector2(w, h);
 		return box;
 	}
+
+	// Holds the key for some frames, then lets go of it for one.
+	protected static void Tap(KeyCode key, int frames = 1)
+	{
+		Engine.Press(key);
+		Engine.Step(frames);
+		Engine.Release(key);
+		Engine.Step();
+	}
 }

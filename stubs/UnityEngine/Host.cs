@@ -15,6 +15,8 @@ namespace UnityEngine
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = null;
 			Application.openedURL = null;
+			Application.targetFrameRate = 0;
+			Screen.fullScreen = true;
 			Physics2D.touching.Clear();
 			Physics.touching.Clear();
 		}

@@ -169,8 +169,24 @@ namespace UnityEngine
 			objects.Remove(go);
 		}
 
+		// Destroys take effect at the end of a frame; those asked for between frames (in a scene's Awake), before the next.
+		static void Flush()
+		{
+			foreach(var o in toDestroy.ToArray())
+				if(o is GameObject go){
+					go.transform.parent?.children.Remove(go.transform);
+					Remove(go);
+				}
+				else if(o is Component c){
+					c.destroyed = true;
+					c.gameObject.components.Remove(c);
+				}
+			toDestroy.Clear();
+		}
+
 		internal static void Step()
 		{
+			Flush();
 			time += Time.deltaTime;
 			foreach(var b in Behaviours())
 				if(b.enabled && !b.started && b.gameObject.activeInHierarchy){
@@ -198,16 +214,7 @@ namespace UnityEngine
 			foreach(var cam in Live().SelectMany(go => go.GetComponents<Camera>()).Where(c => c.enabled))
 				foreach(var c in cam.gameObject.components.ToArray())
 					Call(c, "OnPostRender");
-			foreach(var o in toDestroy.ToArray())
-				if(o is GameObject go){
-					go.transform.parent?.children.Remove(go.transform);
-					Remove(go);
-				}
-				else if(o is Component c){
-					c.destroyed = true;
-					c.gameObject.components.Remove(c);
-				}
-			toDestroy.Clear();
+			Flush();
 			Input.EndFrame();
 			if(pendingLevel != null)
 				Load();
