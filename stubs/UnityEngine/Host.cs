@@ -3,15 +3,12 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public static List<Exception> errors = new List<Exception>();
-
 		// A fresh world; PlayerPrefs load from and save to the file, where one is named.
 		public static void Reset(string prefsFile = null)
 		{
 			World.Reset();
 			PlayerPrefs.Open(prefsFile);
 			Input.Reset();
-			errors.Clear();
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = null;
 			Application.openedURL = null;

@@ -110,15 +110,8 @@ namespace UnityEngine
 		// Calls the method on every component that has it; one that returns IEnumerator runs as a coroutine.
 		public void SendMessage(string methodName, object value = null)
 		{
-			foreach(var c in components.ToArray()){
-				var m = World.Method(c.GetType(), methodName);
-				if(m == null || !c)
-					continue;
-				if(m.ReturnType == typeof(IEnumerator))
-					((MonoBehaviour)c).StartCoroutine(methodName, value);
-				else
-					m.Invoke(c, World.Arguments(m, value));
-			}
+			foreach(var c in components.ToArray())
+				World.Call(c, methodName, value);
 		}
 	}
 

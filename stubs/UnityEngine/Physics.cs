@@ -30,13 +30,12 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static float gravity = -9.81f;
 		internal static HashSet<(Component, Component)> touching = new HashSet<(Component, Component)>();
 
 		internal static void Step()
 		{
 			foreach(var body in Solver.All<Rigidbody2D>()){
-				body.velocity += new Vector2(0, gravity * body.gravityScale * Time.fixedDeltaTime);
+				body.velocity += new Vector2(0, -9.81f * body.gravityScale * Time.fixedDeltaTime);
 				body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
 				if(body.angularVelocity != 0)
 					body.transform.Rotate(0, 0, body.angularVelocity * Time.fixedDeltaTime);
@@ -149,10 +148,8 @@ namespace UnityEngine
 
 		static void Send((Component a, Component b) p, string message, string suffix)
 		{
-			foreach(var c in p.a.gameObject.components.ToArray())
-				World.Call(c, message + suffix, p.b);
-			foreach(var c in p.b.gameObject.components.ToArray())
-				World.Call(c, message + suffix, p.a);
+			p.a.SendMessage(message + suffix, p.b);
+			p.b.SendMessage(message + suffix, p.a);
 		}
 
 		static void PushOut(Component body, (Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)

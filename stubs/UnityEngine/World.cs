@@ -49,6 +49,7 @@ namespace UnityEngine
 			return new object[] { ps[0].ParameterType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, ps[0].ParameterType) };
 		}
 
+		// Calls the method where the component has it; one that returns IEnumerator runs as a coroutine. An exception is printed.
 		internal static void Call(Component c, string name, object value = null)
 		{
 			var m = Method(c.GetType(), name);
@@ -61,7 +62,6 @@ namespace UnityEngine
 					m.Invoke(c, Arguments(m, value));
 			}
 			catch(Exception e){
-				Engine.errors.Add(e.InnerException ?? e);
 				Console.Error.WriteLine(e.InnerException ?? e);
 			}
 		}
@@ -108,7 +108,6 @@ namespace UnityEngine
 			bool more;
 			try{ more = r.body.MoveNext(); }
 			catch(Exception e){
-				Engine.errors.Add(e);
 				Console.Error.WriteLine(e);
 				more = false;
 			}
