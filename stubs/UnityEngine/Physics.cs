@@ -127,15 +127,16 @@ namespace UnityEngine
 
 		internal static void Step(List<Component> colliders, HashSet<(Component, Component)> touching, string suffix)
 		{
+			var body = colliders.ToDictionary(c => c, Body);
 			// A body does not pass through a solid collider: it is pushed out the shortest way.
-			foreach(var a in colliders.Where(c => !Trigger(c) && Body(c) != null))
-				foreach(var b in colliders.Where(c => !Trigger(c) && Body(c) != Body(a) && Overlap(a, c)))
-					PushOut(Body(a), Box(a), Box(b));
+			foreach(var a in colliders.Where(c => !Trigger(c) && body[c] != null))
+				foreach(var b in colliders.Where(c => !Trigger(c) && body[c] != body[a] && Overlap(a, c)))
+					PushOut(body[a], Box(a), Box(b));
 			var now = new HashSet<(Component, Component)>();
 			for(int i = 0; i < colliders.Count; i++)
 				for(int j = i + 1; j < colliders.Count; j++){
 					Component a = colliders[i], b = colliders[j];
-					if((Trigger(a) || Trigger(b)) && (Body(a) != null || Body(b) != null) && Body(a) != Body(b) && Overlap(a, b))
+					if((Trigger(a) || Trigger(b)) && (body[a] != null || body[b] != null) && body[a] != body[b] && Overlap(a, b))
 						now.Add((a, b));
 				}
 			foreach(var p in now)
