@@ -43,6 +43,12 @@ public class DialogueTests : Setup
 			elder.answer4 = "Farewell.";
 		});
 		Enter();
+		var stone = Obj("Stone");
+		Add<Rigidbody2D>(stone).gravityScale = 0;
+		Box(stone);
+		Engine.Step();
+		stone.transform.position = new Vector3(20, 0);
+		Engine.Step();
 		Assert.True(view.enabled);
 		Assert.Contains("Welcome.", Engine.Texts);
 		Click("Who are you?");
@@ -53,6 +59,9 @@ public class DialogueTests : Setup
 		Engine.Seconds(1.1f);
 		Assert.Equal("IdleNPC", npc.playing);
 		Click("More>");
+		Assert.Equal("Talk", npc.playing);
+		Engine.Seconds(0.8f);
+		Assert.Equal("IdleNPC", npc.playing);
 		Assert.Contains("I keep the fire.", Engine.Texts);
 		Assert.DoesNotContain("More>", Engine.Texts);
 		Click("Any work?");

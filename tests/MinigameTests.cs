@@ -21,6 +21,7 @@ public class MinigameTests : Setup
 			for(int i = 0; i < 3; i++)
 				runner.obstacle[i] = Engine.Prefab(() => {
 					var rock = Obj("Rock");
+					rock.tag = i == 0 ? "First" : "Untagged";
 					Add<Rigidbody2D>(rock).mass = 1000;
 					rock.GetComponent<Rigidbody2D>().gravityScale = spawnY < -50 ? 1 : 0;
 					Box(rock, true, 0.5f, 0.5f);
@@ -48,7 +49,12 @@ public class MinigameTests : Setup
 		Assert.Equal(0.2800694f, runner.GetComponent<BoxCollider2D>().size.y, 5);
 		Assert.True(GameObject.Find("Background").GetComponent<Renderer>().material.mainTextureOffset.y < 0);
 		Assert.True(lava.transform.position.x > 1);
-		Engine.Seconds(140);
+		bool first = false;
+		for(int s = 0; s < 140; s++){
+			Engine.Seconds(1);
+			first |= GameObject.FindWithTag("First");
+		}
+		Assert.True(first);
 		Assert.Equal(7, Application.loadedLevel);
 		Assert.True(PlayerPrefs.HasKey("WonLavaRun") && PlayerPrefs.HasKey("DoneLavaRun"));
 		Assert.True(GameObject.Find("Player(Clone)"));
@@ -64,6 +70,7 @@ public class MinigameTests : Setup
 		Assert.NotNull(GameObject.Find("Rock(Clone)"));
 		Engine.Seconds(60);
 		Assert.Equal(8, Application.loadedLevel);
+		Assert.True(GameObject.Find("Player(Clone)"));
 		Assert.True(PlayerPrefs.HasKey("LostLavaRun"));
 		Assert.False(PlayerPrefs.HasKey("WonLavaRun"));
 	}
@@ -111,8 +118,10 @@ public class MinigameTests : Setup
 		Defence(22);
 		var colour = crystal.GetComponent<SpriteRenderer>();
 		Engine.Seconds(2);
+		Assert.True(colour.color.r > 0.9f && colour.color.b < 0.1f);
+		Engine.Seconds(1);
 		Assert.True(colour.color.b > 0.5f && colour.color.r < 0.5f);
-		Engine.Seconds(28);
+		Engine.Seconds(27);
 		Assert.Equal(0.5f, (float)crystal.timerGradient.GetComponent<Renderer>().material.values["_Cutoff"], 2);
 		Engine.Seconds(30);
 		Assert.Equal(23, Application.loadedLevel);

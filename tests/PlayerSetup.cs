@@ -20,7 +20,6 @@ public abstract class PlayerSetup : Setup
 		Obj("Respawn Point", null, 5, 0);
 		if(!player)
 			player = MakePlayer();
-		follow.player = player.cameraFollow;
 		extra?.Invoke();
 	});
 
@@ -37,6 +36,7 @@ public abstract class PlayerSetup : Setup
 		go.layer = 9;
 		go.transform.localScale = new Vector3(7, 7, 7);
 		Add<Rigidbody2D>(go).mass = 10;
+		go.GetComponent<Rigidbody2D>().drag = 1;
 		Box(go, false, 0.15f, 0.3f);
 		Add<Animation>(go);
 		Add<AudioSource>(go);
@@ -90,6 +90,7 @@ public abstract class PlayerSetup : Setup
 		go.layer = 10;
 		Add<Rigidbody2D>(go).mass = 1000;
 		go.GetComponent<Rigidbody2D>().gravityScale = 0;
+		go.GetComponent<Rigidbody2D>().drag = 5;
 		Box(go, true, 1, 2);
 		Add<Animation>(go);
 		var enemy = Add<QuarryEnemy>(go);

@@ -23,15 +23,23 @@ public class PlayerTests : PlayerSetup
 		Assert.True(Body.velocity.y < rising);
 		Engine.Step(30);
 		Assert.Equal("Fall", Anim.playing);
+		Assert.True(Body.velocity.x > 0.1f);
+		Assert.Equal(0, player.GetComponent<AudioSource>().volume);
 		Engine.Seconds(1);
 		Tap(KeyCode.UpArrow, 2);
 		Assert.True(Body.velocity.y > 2);
+		Engine.Seconds(3);
+		Assert.Equal("Idle", Anim.playing);
+		Assert.Equal(0, player.GetComponent<AudioSource>().volume);
 	}
 
 	[Fact]
 	public void WasdShiftTheFollowPointAndTheCameraFollowsItUntilDeath()
 	{
 		Play();
+		Level(6, "Earth Village");
+		Touch("To the Earth Village");
+		Engine.Seconds(9);
 		Engine.Press(KeyCode.A);
 		Engine.Press(KeyCode.W);
 		Engine.Step(2);
@@ -240,7 +248,10 @@ public class PlayerTests : PlayerSetup
 		Play();
 		Level(6, "Earth Village");
 		Level(22, "Quarry Minigame");
+		var steps = player.GetComponent<AudioSource>();
+		Assert.True(steps.isPlaying && Camera.main.GetComponent<AudioSource>().isPlaying);
 		Touch("To the Earth Village");
+		Assert.False(steps.isPlaying);
 		float size = Engine.Drawn.Single(d => d.texture == player.loadingScreen).rect.width;
 		Engine.Step(10);
 		Assert.True(Engine.Drawn.Single(d => d.texture == player.loadingScreen).rect.width > size);
@@ -315,6 +326,7 @@ public class PlayerTests : PlayerSetup
 		});
 		for(int i = 0; i < 60 && GameObject.Find("Sandstorm") == null; i++)
 			Engine.Load(15);
+		Assert.Equal(new Color(1, 1, 113 / 255f), GameObject.Find("Beach Background").GetComponent<SpriteRenderer>().color);
 		Engine.Seconds(3);
 		Assert.Equal(17, player.HP);
 	}

@@ -39,9 +39,10 @@ public class Elder : MonoBehaviour {
 	}
 	
 	void OnTriggerExit2D(Collider2D other) {
-		// Fires for any collider leaving, not only the player.
-		GameObject.Find("Elder Camera").GetComponent<Camera>().enabled = false;
-		inHouse = false;
+		if(other.tag == "Player"){
+			GameObject.Find("Elder Camera").GetComponent<Camera>().enabled = false;
+			inHouse = false;
+		}
 	}
 	
 	void OnGUI() {
@@ -127,8 +128,8 @@ public class Elder : MonoBehaviour {
 	}
 	
 	IEnumerator TalkAnim(){
-		// Integer division: under 20 characters waits 0 s, and 45 characters waits 2 s.
-		yield return new WaitForSeconds(currentText.Length / 20);
+		// One second for every 20 characters: 45 characters wait 2.25 s.
+		yield return new WaitForSeconds(currentText.Length / 20f);
 		NPC.GetComponent<Animation>().CrossFade("IdleNPC");
 	}
 	

@@ -24,7 +24,7 @@ public class House : MonoBehaviour {
 	// Spiders killed in Fire Village, counted by SkullSpider.
 	public int spiderDeaths;
 	
-	bool inHouse;
+	public bool inHouse;
 	int currentCont;
 	int lastClickedButton;
 	string currentText;
@@ -74,9 +74,13 @@ public class House : MonoBehaviour {
 			
 			// "More>" shows the next line after answer1 or answer3 until the lines run out or one is
 			// empty.
-			string[] cont = lastClickedButton == 1 ? say1Cont : lastClickedButton == 3 ? say3Cont : null;
-			if(cont != null && currentCont < cont.Length && cont[currentCont] != string.Empty && GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 30, 80, 30), "More>")){
-				currentText = cont[currentCont];
+			if(lastClickedButton == 1 && currentCont < say1Cont.Length && say1Cont[currentCont] != string.Empty && GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 30, 80, 30), "More>")){
+				currentText = say1Cont[currentCont];
+				currentCont ++;
+			}
+			
+			if(lastClickedButton == 3 && currentCont < say3Cont.Length && say3Cont[currentCont] != string.Empty && GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 30, 80, 30), "More>")){
+				currentText = say3Cont[currentCont];
 				currentCont ++;
 			}
 		}

@@ -190,7 +190,7 @@ public class PlayerMovement : MonoBehaviour {
 		cameraFollow.position = new Vector3(transform.position.x + horizontalCameraShift, transform.position.y + vertCameraShift, transform.position.z);
 		//--End Camera Shift
 		
-		if(GetComponent<Rigidbody2D>().velocity.x > 0.1 || GetComponent<Rigidbody2D>().velocity.x < -0.1 && falling == false){
+		if((GetComponent<Rigidbody2D>().velocity.x > 0.1 || GetComponent<Rigidbody2D>().velocity.x < -0.1) && falling == false){
 			GetComponent<AudioSource>().volume = 0.22f;
 		}else{
 			GetComponent<AudioSource>().volume = 0;
@@ -546,6 +546,7 @@ public class PlayerMovement : MonoBehaviour {
 		
 		//Get audio sources for the background music
 		music = Camera.main.GetComponents<AudioSource>();
+		Camera.main.GetComponent<CameraFollow>().player = cameraFollow;
 		
 		// A new AudioTester chain is started on every level load.
 		StartCoroutine("AudioTester");
@@ -838,9 +839,7 @@ public class PlayerMovement : MonoBehaviour {
 			} else {
 				Camera.main.GetComponent<AudioSource>().clip = stormWind;
 				Camera.main.GetComponent<AudioSource>().Play();
-				// The Color constructor takes components from 0 to 1, so these values are far
-				// above that range.
-				GameObject.Find("Beach Background").GetComponent<SpriteRenderer>().color = new Color(255, 255, 113);
+				GameObject.Find("Beach Background").GetComponent<SpriteRenderer>().color = new Color(1, 1, 113 / 255f);
 				GameObject bg = GameObject.Find("Beach Background");
 				bg.transform.localScale = new Vector3(bg.transform.localScale.x, -bg.transform.localScale.y, 1);
 				StartCoroutine("StormDamage");

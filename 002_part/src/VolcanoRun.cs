@@ -69,9 +69,7 @@ public class VolcanoRun : MonoBehaviour
 	
 	IEnumerator SpawnObstacle ()
 	{
-		// Random.Range with ints excludes the maximum, so only obstacle[1] and obstacle[2] are
-		// ever chosen.
-		GameObject thisObstacle=Instantiate(obstacle[Random.Range(1,3)],spawner[Random.Range(0,spawner.Length)].transform.position,Quaternion.identity) as GameObject;
+		GameObject thisObstacle=Instantiate(obstacle[Random.Range(0,3)],spawner[Random.Range(0,spawner.Length)].transform.position,Quaternion.identity) as GameObject;
 		thisObstacle.transform.Rotate(new Vector3(0,0,205));
 		if(thisObstacle.transform.position.x<0)
 		{
@@ -156,6 +154,7 @@ public class VolcanoRun : MonoBehaviour
 			lost=true;
 			PlayerPrefs.SetInt("LostLavaRun",1);
 			PlayerPrefs.SetInt("DoneLavaRun",1);
+			player.SetActive(true);
 			Application.LoadLevel(8);
 		}
 		

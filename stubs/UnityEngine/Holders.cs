@@ -65,6 +65,12 @@ namespace UnityEngine
 		public bool playOnAwake = true, isPlaying;
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
+		// Plays from its object's Awake when enabled, as from enabling later.
+		void Awake()
+		{
+			if(enabled)
+				Enabled();
+		}
 		internal override void Enabled()
 		{
 			if(playOnAwake)

@@ -4,7 +4,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float mass = 1, gravityScale = 1, angularVelocity;
+		public float mass = 1, gravityScale = 1, angularVelocity, drag;
 		public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
 		public void AddTorque(float torque) => angularVelocity += torque / mass * Time.fixedDeltaTime;
 	}
@@ -36,6 +36,7 @@ namespace UnityEngine
 		{
 			foreach(var body in Solver.All<Rigidbody2D>()){
 				body.velocity += new Vector2(0, -9.81f * body.gravityScale * Time.fixedDeltaTime);
+				body.velocity /= 1 + body.drag * Time.fixedDeltaTime;
 				body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
 				if(body.angularVelocity != 0)
 					body.transform.Rotate(0, 0, body.angularVelocity * Time.fixedDeltaTime);
