@@ -49,13 +49,14 @@ public class EffectTests : Setup
 	[Fact]
 	public void TheTwoDCameraTakesThePlayersHeightAtOnceAndEasesToItsX()
 	{
-		var player = Obj("Player", null, 10, 3);
+		var player = Obj("Player", null, 4, 3);
 		player.tag = "Player";
 		var cam = Add<TwoDCamera>(Obj("Camera"));
 		Engine.Step();
 		Assert.Equal((0f, 3f), (cam.transform.position.x, cam.transform.position.y));
 		Engine.Seconds(3);
-		Assert.InRange(cam.transform.position.x, 5, 10);
+		Assert.InRange(cam.transform.position.x, 2, 4);
+		Assert.Null(cam.transform.parent);
 	}
 
 	[Fact]
@@ -101,6 +102,21 @@ public class EffectTests : Setup
 		Assert.Equal(4.0158f, cam.transform.position.x, 3);
 		var corner = (Texture2D)water.GetComponent<Renderer>().material.values["_Background"];
 		Assert.Equal((46f, 77f), (corner.readFrom.width, corner.readFrom.height));
+	}
+
+	[Fact]
+	public void WithNoPlayerHoldingCStillTakesTheFramesCorner()
+	{
+		GameObject water = null;
+		Engine.Build(() => {
+			var cam = Add<UnderWaterEffect>(Obj("Camera"));
+			Add<Camera>(cam.gameObject);
+			cam.water = water = Obj("Water");
+			Add<Renderer>(water);
+		});
+		Engine.Press(KeyCode.C);
+		Engine.Step();
+		Assert.True(water.GetComponent<Renderer>().material.values.ContainsKey("_Background"));
 	}
 
 	[Fact]

@@ -127,8 +127,8 @@ public class EnemyTests : PlayerSetup
 		House tokera = null;
 		Level(2, "Fire Village", () => tokera = Add<House>(Obj("Tokera's hut")));
 		Engine.Load(2);
-		var spider = Spider("Green", 30, 10);
-		spider.SendMessage("DealDamage", 100);
+		Spider("Green", 30, 10).HP = 5;
+		Shot("Fire Shooter Sprite(Clone)", 30, 10);
 		Assert.Equal(1, tokera.spiderDeaths);
 	}
 

@@ -18,10 +18,10 @@ public class QuarryEnemy : MonoBehaviour {
 		if(name.Contains("Dikapi")){
 			GetComponent<Animation>().wrapMode = WrapMode.Loop;
 		}
-		// These forces come from the first frame's deltaTime and are reused every LateUpdate.
+		// These forces come from the physics step's fixedDeltaTime and are added every FixedUpdate.
 		// "right" pushes toward negative x.
-		right = new Vector2 (-(speed * Time.deltaTime), 0f);
-		left = new Vector2 (speed * Time.deltaTime, 0f);
+		right = new Vector2 (-(speed * Time.fixedDeltaTime), 0f);
+		left = new Vector2 (speed * Time.fixedDeltaTime, 0f);
 		// Left of the origin it walks toward positive x and is mirrored. At exactly x 0, pos keeps
 		// its default 0, so it is not mirrored.
 		if(transform.position.x < 0){pos = 0;
@@ -65,12 +65,13 @@ public class QuarryEnemy : MonoBehaviour {
 		}
 	}
 	
-	void LateUpdate () {
+	void FixedUpdate () {
 		if(pos == 0f){GetComponent<Rigidbody2D>().AddForce(left);}
 		if(pos == 1f){GetComponent<Rigidbody2D>().AddForce(right);}
 	}
 	
 	void DealDamage (float damageDealt) {
+		if(HP <= 0){return;}
 		HP = HP - damageDealt;
 		if(HP <= 0){
 			var dead = Instantiate(deadPrefab, transform.position, Quaternion.identity) as GameObject;

@@ -131,7 +131,7 @@ public class SkullSpider : MonoBehaviour {
 			}
 						
 			else {
-				RaycastHit2D fallDetecter = Physics2D.Raycast (fallDetector.transform.position, Vector3.down, 10, 1 << 12);
+				RaycastHit2D fallDetecter = Physics2D.Raycast (fallDetector.transform.position, Vector3.down, 20, 1 << 12);
 				if(fallDetecter && target.position.y - 2f <= transform.position.y){
 					jumpTimout = 0.5f;
 					GetComponent<Rigidbody2D>().AddForce(new Vector2(-speed * 5 * Time.deltaTime, 0));
@@ -184,6 +184,7 @@ public class SkullSpider : MonoBehaviour {
 	/// spiderDeaths; lava deaths count too but leave no corpse.
 	/// </summary>
 	void DealDamage (float damageDealt) {
+		if(HP <= 0){return;}
 		dealingDamage = true;
 		HP = HP - damageDealt;
 		if(HP <= 0){

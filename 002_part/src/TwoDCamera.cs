@@ -18,7 +18,7 @@ public class TwoDCamera : MonoBehaviour {
 		if(gotTarget){
 			transform.position = new Vector3(transform.position.x, target.position.y, transform.position.z);
 			StartCoroutine("SmoothLerp", new Vector3(target.position.x, transform.position.y, transform.position.z));
-			if(transform.position.x - target.position.x < 5 || transform.position.x - target.position.x > 5){
+			if(transform.position.x - target.position.x < -5 || transform.position.x - target.position.x > 5){
 				transform.parent = target;
 			}
 		}

@@ -30,7 +30,7 @@ public class UnderWaterEffect : MonoBehaviour {
 	}
 		
 	void OnPostRender () {
-		if(player.transform.position.y < -62 || Input.GetKey(KeyCode.C)){
+		if((player != null && player.transform.position.y < -62) || Input.GetKey(KeyCode.C)){
 			image.ReadPixels(new Rect(0, 0, 46, 77), 0, 0);
 			image.Apply();
 			water.GetComponent<Renderer>().material.SetTexture("_Background", image);
